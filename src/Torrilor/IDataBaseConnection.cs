@@ -1,0 +1,9 @@
+using SQLite;
+
+namespace Torrilor
+{
+    public interface IDataBaseConnection
+    {
+        SQLiteConnection DbConnection();
+    }
+}

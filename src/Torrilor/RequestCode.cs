@@ -1,0 +1,7 @@
+namespace Torrilor
+{
+	public enum RequestCode
+	{
+		Location = 1
+	}
+}

@@ -1,0 +1,4 @@
+namespace UiControl
+{
+	public delegate void RepeaterViewItemAddedEventHandler(object sender, RepeaterViewItemAddedEventArgs args);
+}
