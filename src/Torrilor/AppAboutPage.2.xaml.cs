@@ -5,6 +5,8 @@ namespace Torrilor
 
     public partial class AppAboutPage : ContentPage
     {
+        private BottomBarView bottomView;
+
         /// <summary>
         /// Builds the page in code; the transparent buttons overlaying the phone and support labels
         /// make the link text tappable.

@@ -1,8 +1,7 @@
 using System;
 using Android.App;
-using Android.Security;
 using Android.Widget;
-using Torrilor.Databas;
+using Torrilor.Database;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -5,7 +5,6 @@ using Android.Webkit;
 using Android.Widget;
 using Torrilor.Droid;
 using System;
-using Java.Net;
 
 namespace Torrilor
 {

@@ -1,5 +1,4 @@
 using BraroVel;
-using BraroVel.Speak;
 using System;
 using UiControl;
 using Xamarin.Forms;
