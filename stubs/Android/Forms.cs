@@ -231,18 +231,30 @@ namespace Xamarin.Forms.Platform.Android
 			this.application = application;
 			Host.Post(() =>
 			{
-				if (application.MainPage is NavigationPage navigation)
+				var page = application.MainPage;
+				if (page is NavigationPage navigation)
+				{
+					// As on Android, a pop ends once the page renderer's animation has run on the main thread.
+					((INavigationPageController)navigation).PopRequested += (sender, e) => e.Task = OnMainThread();
 					navigation.PropertyChanged += (sender, e) =>
 					{
 						if (e.PropertyName == NavigationPage.CurrentPageProperty.PropertyName)
 							Show(navigation.CurrentPage);
 					};
-				application.MainPage.SendAppearing();
-				shown = application.MainPage is NavigationPage nav ? nav.CurrentPage : application.MainPage;
-				Render();
+					page = navigation.CurrentPage;
+				}
+				Show(page);
 			});
 		}
 
+		static Task<bool> OnMainThread()
+		{
+			var done = new TaskCompletionSource<bool>();
+			Host.Post(() => done.SetResult(true));
+			return done.Task;
+		}
+
+		/// <summary>Disappearing goes to the page left, Appearing to the page shown.</summary>
 		void Show(Page page)
 		{
 			if (page == shown)
@@ -256,7 +268,7 @@ namespace Xamarin.Forms.Platform.Android
 		/// <summary>The page on screen.</summary>
 		public Page ShownPage => shown;
 
-		public IVisualElementRenderer GetRenderer(VisualElement element) => renderers.TryGetValue(element, out var renderer) ? renderer : null;
+		public IVisualElementRenderer GetRenderer(VisualElement element) => element != null && renderers.TryGetValue(element, out var renderer) ? renderer : null;
 
 		/// <summary>Creates the renderer of each Button, Label and WebView on the shown page that has none.</summary>
 		public void Render()

@@ -28,6 +28,8 @@ namespace StandIn
 
 		public static void Post(Action action) => mainQueue.Enqueue(action);
 
+		public static bool Idle => mainQueue.Count == 0;
+
 		/// <summary>Runs the main thread's queue until it is empty.</summary>
 		public static void RunQueue()
 		{

@@ -15,12 +15,11 @@ namespace Torrilor.Tests
 		public void AddedFavoriteComesFirstAndIsKeptAcrossStarts()
 		{
 			var home = FreshPhone.Prepare();
-			FreshPhone.Start();
+			new StandIn.Phone();
 			FavoriteDataAccess.Get().AddFavorite(new Favorite { Title = "Vaccinationer", Link = "https://www.1177.se/vaccinationer" });
 			FavoriteDataAccess.Get().AddFavorite(new Favorite { Title = "Hjärtsvikt", Link = "https://www.1177.se/hjartsvikt" });
 
-			FreshPhone.Prepare(home);
-			FreshPhone.Start();
+			FreshPhone.Start(home);
 
 			Assert.Equal(new[] { "Hjärtsvikt", "Vaccinationer" }, Titles());
 		}
@@ -28,7 +27,6 @@ namespace Torrilor.Tests
 		[Fact]
 		public void ReplaceFavoritesStoresTheGivenOrderInPlaceOfTheOldList()
 		{
-			FreshPhone.Prepare();
 			FreshPhone.Start();
 			FavoriteDataAccess.Get().AddFavorite(new Favorite { Title = "Gammal", Link = "https://www.1177.se/gammal" });
 
@@ -43,7 +41,6 @@ namespace Torrilor.Tests
 		[Fact]
 		public void SaveFavoriteRefusesABlankTitle()
 		{
-			FreshPhone.Prepare();
 			FreshPhone.Start();
 
 			Assert.Equal(-1, FavoriteDataAccess.Get().SaveFavorite(new Favorite { Title = " ", Link = "https://www.1177.se/a" }));
@@ -61,7 +58,7 @@ namespace Torrilor.Tests
 				earlier.Execute("INSERT INTO Customers (Title, Favorite) VALUES (?, ?)", "Recept", "https://www.1177.se/recept");
 			}
 
-			FreshPhone.Start();
+			new StandIn.Phone();
 
 			var favorite = Assert.Single(FavoriteDataAccess.Get().Favorites.ToList());
 			Assert.Equal(("Recept", "https://www.1177.se/recept"), (favorite.Title, favorite.Link));

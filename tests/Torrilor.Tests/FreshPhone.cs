@@ -54,13 +54,11 @@ namespace Torrilor.Tests
 		static void Forget(Type type, string field) =>
 			type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 
-		/// <summary>Starts the app as Android does: MainActivity created, then the main queue run.</summary>
-		public static MainActivity Start()
+		/// <summary>Starts the app on the phone, as `dotnet run --project stubs/Phone` does.</summary>
+		public static Phone Start(string home = null)
 		{
-			var activity = new MainActivity();
-			activity.Create(null);
-			Host.RunQueue();
-			return activity;
+			Prepare(home);
+			return new Phone();
 		}
 	}
 }
