@@ -37,7 +37,6 @@ namespace Android.App
 	public enum Result
 	{
 		Canceled = 0,
-		FirstUser = 1,
 		Ok = -1
 	}
 
@@ -86,10 +85,7 @@ namespace Android.App
 
 	public enum DownloadVisibility
 	{
-		Visible = 0,
-		VisibleNotifyCompleted = 1,
-		Hidden = 2,
-		VisibleNotifyOnlyCompletion = 3
+		VisibleNotifyCompleted = 1
 	}
 
 	/// <summary>

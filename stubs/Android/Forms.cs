@@ -30,8 +30,6 @@ namespace Xamarin.Forms
 
 	public static class Forms
 	{
-		public static bool IsInitialized { get; private set; }
-
 		public static void Init(Context activity, Bundle bundle)
 		{
 			Device.PlatformServices = new AndroidPlatformServices();
@@ -41,7 +39,6 @@ namespace Xamarin.Forms
 			Registrar.Registered.Register(typeof(WebView), typeof(WebViewRenderer));
 			// The app's [ExportRenderer] and [Dependency] attributes come after, so they win.
 			Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
-			IsInitialized = true;
 		}
 
 		class SystemResourcesProvider : ISystemResourcesProvider
@@ -236,6 +233,7 @@ namespace Xamarin.Forms.Platform.Android
 				{
 					// As on Android, a pop ends once the page renderer's animation has run on the main thread.
 					((INavigationPageController)navigation).PopRequested += (sender, e) => e.Task = OnMainThread();
+					navigation.ChildRemoved += (sender, e) => Forget(e.Element);
 					navigation.PropertyChanged += (sender, e) =>
 					{
 						if (e.PropertyName == NavigationPage.CurrentPageProperty.PropertyName)
@@ -263,6 +261,16 @@ namespace Xamarin.Forms.Platform.Android
 			shown = page;
 			page.SendAppearing();
 			Render();
+		}
+
+		/// <summary>A page left the navigation stack: its renderers go, and a web view is destroyed with them.</summary>
+		void Forget(Element page)
+		{
+			foreach (var (element, _) in Elements(page, true))
+			{
+				if (element is VisualElement visual && renderers.Remove(visual, out var renderer))
+					(renderer.View as global::Android.Webkit.WebView)?.Destroy();
+			}
 		}
 
 		/// <summary>The page on screen.</summary>

@@ -148,6 +148,7 @@ namespace Android.Webkit
 		IDownloadListener downloadListener;
 		global::Android.Webkit.HitTestResult hitTest;
 		string focusedHref;
+		bool destroyed;
 
 		public WebView(Context context) : base(context)
 		{
@@ -167,6 +168,8 @@ namespace Android.Webkit
 
 		public void LoadUrl(string url) => Host.Post(() =>
 		{
+			if (destroyed)
+				return;
 			history.RemoveRange(current + 1, history.Count - current - 1);
 			history.Add(url);
 			current = history.Count - 1;
@@ -189,8 +192,15 @@ namespace Android.Webkit
 			if (!CanGoBack())
 				return;
 			current--;
-			Host.Post(() => Finished(history[current], null));
+			Host.Post(() =>
+			{
+				if (!destroyed)
+					Finished(history[current], null);
+			});
 		}
+
+		/// <summary>The view is gone with its page: what it was loading never finishes.</summary>
+		public void Destroy() => destroyed = true;
 
 		/// <summary>Forgets every page but the one shown.</summary>
 		public void ClearHistory()
@@ -234,11 +244,11 @@ namespace Android.Webkit
 			downloadListener?.OnDownloadStart(url, Settings.UserAgentString, contentDisposition, mimetype, 0);
 
 		/// <summary>The page asks for a file; what is chosen, or null, is given back to the page.</summary>
-		public bool ShowFileChooser()
+		public void ShowFileChooser()
 		{
-			if (chromeClient == null)
-				return false;
-			return chromeClient.OnShowFileChooser(this, new PageAnswer("file"), new ChooserParams());
+			var answer = new PageAnswer("file");
+			if (chromeClient == null || !chromeClient.OnShowFileChooser(this, answer, new ChooserParams()))
+				answer.OnReceiveValue(null);
 		}
 
 		public void AskLocation() => chromeClient?.OnGeolocationPermissionsShowPrompt(new Uri(Url).GetLeftPart(UriPartial.Authority), new PageAnswer("location"));
@@ -278,8 +288,9 @@ namespace Android.Webkit
 
 			public void OnReceiveValue(Java.Lang.Object value)
 			{
+				// As Android's web view, which takes one answer to a file request.
 				if (answered)
-					return;
+					throw new InvalidOperationException("showFileChooser result was already called");
 				answered = true;
 				Host.Show($"page gets {asked}: {value?.ToString() ?? "none"}");
 			}

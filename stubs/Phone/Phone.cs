@@ -2,8 +2,12 @@
 // Android would, prints the screen and the log, and carries out what the user types.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
 using Android.Views;
 using BraroVel;
 using StandIn;
@@ -71,14 +75,83 @@ namespace StandIn
 					else
 						Activity.Rotate((SurfaceOrientation)(degrees / 90));
 					break;
+				case "pick":
+				case "cancel":
+					var waiting = Host.WaitingForResult;
+					if (waiting == null)
+						error = "nothing asks for a file";
+					else if (words[0] == "pick" && argument == "")
+						error = "pick takes a path";
+					else
+					{
+						Host.WaitingForResult = null;
+						var picked = words[0] == "pick" ? new Intent { Data = Android.Net.Uri.Parse("file://" + Path.GetFullPath(argument)) } : null;
+						waiting.Value.Activity.Deliver(waiting.Value.RequestCode, picked != null ? Result.Ok : Result.Canceled, picked);
+					}
+					break;
+				case "allow":
+				case "deny":
+					var dialog = Host.PermissionDialog;
+					if (dialog == null)
+						error = "no permission dialog on screen";
+					else
+					{
+						Host.PermissionDialog = null;
+						var permissions = dialog.Value.Permissions;
+						if (words[0] == "allow")
+							Host.Granted.UnionWith(permissions);
+						var results = permissions.Select(p => words[0] == "allow" ? Permission.Granted : Permission.Denied).ToArray();
+						dialog.Value.Activity.OnRequestPermissionsResult(dialog.Value.RequestCode, permissions, results);
+					}
+					break;
 				default:
-					error = "unknown command \"" + words[0] + "\"";
+					error = OnWebPage(words[0], argument);
 					break;
 			}
 			if (error != null)
 				return error;
 			Settle();
 			return Screen();
+		}
+
+		/// <summary>What the web page on screen does; the error, if any.</summary>
+		string OnWebPage(string command, string argument)
+		{
+			var commands = new[] { "link", "title", "cookie", "download", "upload", "locate", "popup" };
+			if (!commands.Contains(command))
+				return "unknown command \"" + command + "\"";
+			var web = Visible<Xamarin.Forms.WebView>().Select(w => Activity.GetRenderer(w)?.View).OfType<Android.Webkit.WebView>().FirstOrDefault();
+			if (web == null)
+				return "no web page on screen";
+			switch (command)
+			{
+				case "link":
+					web.FollowLink(argument);
+					break;
+				case "title":
+					web.ReportTitle(argument);
+					break;
+				case "cookie":
+					web.SetCookie(argument);
+					break;
+				case "download":
+					int first = argument.IndexOf(';'), last = argument.LastIndexOf(';');
+					if (first < 0 || last == first)
+						return "download takes URL;DISPOSITION;MIME";
+					web.StartDownload(argument.Substring(0, first), argument.Substring(first + 1, last - first - 1), argument.Substring(last + 1));
+					break;
+				case "upload":
+					web.ShowFileChooser();
+					break;
+				case "locate":
+					web.AskLocation();
+					break;
+				case "popup":
+					var image = argument.StartsWith("image ");
+					web.OpenWindow(image ? argument.Substring(6).Trim() : argument, image);
+					break;
+			}
+			return null;
 		}
 
 		IEnumerable<T> Visible<T>() where T : Element =>

@@ -67,6 +67,7 @@ namespace Torrilor.Droid.Render
 
                 message.OnReceiveValue(WebChromeClient.FileChooserParams.ParseResult((int)resultCode, data));
                 message = null;
+                MainActivity.UploadMessage = null;
             }
         }
 

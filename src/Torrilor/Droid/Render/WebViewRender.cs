@@ -2,6 +2,8 @@ using Android.Content;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(WebView), typeof(Torrilor.Droid.Render.WebViewRender))]
+
 namespace Torrilor.Droid.Render
 {
     public class WebViewRender : WebViewRenderer
