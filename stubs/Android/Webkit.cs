@@ -142,6 +142,7 @@ namespace Android.Webkit
 	public class WebView : Android.Views.View
 	{
 		readonly List<string> history = new List<string>();
+		readonly Dictionary<string, string> titles = new Dictionary<string, string>();
 		int current = -1;
 		WebViewClient client;
 		WebChromeClient chromeClient;
@@ -173,14 +174,14 @@ namespace Android.Webkit
 			history.RemoveRange(current + 1, history.Count - current - 1);
 			history.Add(url);
 			current = history.Count - 1;
-			Finished(url, null);
+			Finished(url);
 		});
 
-		/// <summary>A finished load; a page without a title has its URL as title.</summary>
-		void Finished(string url, string title)
+		/// <summary>A finished load; a page that gave no title has its URL as title.</summary>
+		void Finished(string url)
 		{
 			Url = url;
-			Title = title ?? url;
+			Title = titles.TryGetValue(url, out var title) ? title : url;
 			chromeClient?.OnReceivedTitle(this, Title);
 			client?.OnPageFinished(this, url);
 		}
@@ -195,7 +196,7 @@ namespace Android.Webkit
 			Host.Post(() =>
 			{
 				if (!destroyed)
-					Finished(history[current], null);
+					Finished(history[current]);
 			});
 		}
 
@@ -234,7 +235,7 @@ namespace Android.Webkit
 
 		public void ReportTitle(string title)
 		{
-			Title = title;
+			Title = titles[Url] = title;
 			chromeClient?.OnReceivedTitle(this, title);
 		}
 
