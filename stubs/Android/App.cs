@@ -68,7 +68,7 @@ namespace Android.App
 
 		public void StartActivityForResult(Intent intent, int requestCode)
 		{
-			Host.WaitingForResult = (this, intent, requestCode);
+			Host.WaitingForResult = (this, requestCode);
 			Host.Show("opens for a result: " + intent);
 		}
 

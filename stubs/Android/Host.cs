@@ -22,7 +22,7 @@ namespace StandIn
 		public static (Activity Activity, string[] Permissions, int RequestCode)? PermissionDialog { get; set; }
 
 		/// <summary>The activity started for a result that the user has not answered yet.</summary>
-		public static (Activity Activity, Intent Intent, int RequestCode)? WaitingForResult { get; set; }
+		public static (Activity Activity, int RequestCode)? WaitingForResult { get; set; }
 
 		public static void Show(string what) => Log.Add(what);
 

@@ -3,7 +3,6 @@
 // finishes when the main queue runs.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Android.Content;
 using Android.OS;
 using StandIn;
@@ -104,33 +103,28 @@ namespace Android.Webkit
 
 	public class CookieManager
 	{
-		readonly Dictionary<string, List<(string Cookie, bool Session)>> cookies = new Dictionary<string, List<(string, bool)>>();
+		// The phone's pages set session cookies only.
+		readonly Dictionary<string, List<string>> cookies = new Dictionary<string, List<string>>();
 
 		public static CookieManager Instance { get; } = new CookieManager();
 
 		static string HostOf(string url) => Uri.TryCreate(url, UriKind.Absolute, out var uri) ? uri.Host : url;
 
-		/// <summary>Keeps the name=value part; without Expires or Max-Age the cookie lasts the session.</summary>
+		/// <summary>Keeps the name=value part, in place of a cookie of the same name.</summary>
 		public void SetCookie(string url, string value)
 		{
-			var parts = value.Split(';');
-			var pair = parts[0].Trim();
-			var session = !parts.Skip(1).Any(p => p.Trim().StartsWith("expires=", StringComparison.OrdinalIgnoreCase) || p.Trim().StartsWith("max-age=", StringComparison.OrdinalIgnoreCase));
+			var pair = value.Split(';')[0].Trim();
 			var host = HostOf(url);
 			if (!cookies.TryGetValue(host, out var list))
-				cookies[host] = list = new List<(string, bool)>();
-			list.RemoveAll(c => c.Cookie.Split('=')[0] == pair.Split('=')[0]);
-			list.Add((pair, session));
+				cookies[host] = list = new List<string>();
+			list.RemoveAll(c => c.Split('=')[0] == pair.Split('=')[0]);
+			list.Add(pair);
 		}
 
 		public string GetCookie(string url) =>
-			cookies.TryGetValue(HostOf(url), out var list) && list.Count > 0 ? string.Join("; ", list.Select(c => c.Cookie)) : null;
+			cookies.TryGetValue(HostOf(url), out var list) && list.Count > 0 ? string.Join("; ", list) : null;
 
-		public void RemoveSessionCookie()
-		{
-			foreach (var list in cookies.Values)
-				list.RemoveAll(c => c.Session);
-		}
+		public void RemoveSessionCookie() => cookies.Clear();
 
 		public void RemoveSessionCookies(IValueCallback callback) => RemoveSessionCookie();
 

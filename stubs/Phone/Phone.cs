@@ -10,7 +10,6 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Views;
 using BraroVel;
-using StandIn;
 using Torrilor.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;

@@ -9,15 +9,8 @@ namespace Torrilor.Tests
 	/// <summary>The app's jobs on the phone: start page, bottom bar, about page, favourites, rotation.</summary>
 	public class AppTests
 	{
-		/// <summary>A phone whose database holds these favourites (the first on top), as after a restart.</summary>
-		static Phone WithFavorites(params string[] titles)
-		{
-			var home = FreshPhone.Prepare();
-			new Phone();
-			foreach (var title in titles.Reverse())
-				FavoriteDataAccess.Get().AddFavorite(new Favorite { Title = title, Link = "https://www.1177.se/" + title.ToLower() });
-			return FreshPhone.Start(home);
-		}
+		static Phone WithFavorites(params string[] titles) =>
+			FreshPhone.WithFavorites(titles.Select(title => new Favorite { Title = title, Link = "https://www.1177.se/" + title.ToLower() }).ToArray());
 
 		static string[] Pages(Phone phone) =>
 			((NavigationPage)Application.Current.MainPage).Navigation.NavigationStack.Select(p => p.GetType().Name).ToArray();

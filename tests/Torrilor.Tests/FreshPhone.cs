@@ -1,8 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using StandIn;
-using Torrilor;
 using Torrilor.Droid;
 using Xunit;
 
@@ -53,6 +53,16 @@ namespace Torrilor.Tests
 
 		static void Forget(Type type, string field) =>
 			type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+
+		/// <summary>A phone whose database holds these favourites (the first on top), as after a restart.</summary>
+		public static Phone WithFavorites(params Favorite[] favorites)
+		{
+			var home = Prepare();
+			new Phone();
+			foreach (var favorite in favorites.Reverse())
+				FavoriteDataAccess.Get().AddFavorite(favorite);
+			return Start(home);
+		}
 
 		/// <summary>Starts the app on the phone, as `dotnet run --project stubs/Phone` does.</summary>
 		public static Phone Start(string home = null)

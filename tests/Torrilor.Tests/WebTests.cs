@@ -139,10 +139,7 @@ namespace Torrilor.Tests
 		[Fact]
 		public void CaseFileDownloadReplacesTheFileSendsTheCookieAndOpensIt()
 		{
-			var home = FreshPhone.Prepare();
-			new Phone();
-			FavoriteDataAccess.Get().AddFavorite(new Favorite { Title = "Mina ärenden", Link = "https://arende.evmenix.se/mina" });
-			var phone = FreshPhone.Start(home);
+			var phone = FreshPhone.WithFavorites(new Favorite { Title = "Mina ärenden", Link = "https://arende.evmenix.se/mina" });
 			phone.Run("tap Mina ärenden");
 			phone.Run("cookie SESSION=s3cr3t");
 			Assert.Contains("permission dialog: WRITE_EXTERNAL_STORAGE", phone.Run("download " + CaseFile + ";attachment; filename=\"remiss.pdf\";application/pdf"));
