@@ -225,10 +225,10 @@ namespace Torrilor
             }
             else
             {
-                // Returns false after popping, so the platform default back handling also runs.
+                // The page pops itself, so back is handled and the platform pops nothing more.
                 Navigation.PopAsync();
 
-                return false;
+                return true;
             }
         }
 

@@ -18,7 +18,9 @@ namespace AndroidX.Core.App
 			Host.Show("permission dialog: " + string.Join(", ", permissions.Select(p => p.Substring(p.LastIndexOf('.') + 1))));
 		}
 
-		public static bool ShouldShowRequestPermissionRationale(Activity activity, string permission) => false;
+		/// <summary>True once the user has denied the permission, until it is granted.</summary>
+		public static bool ShouldShowRequestPermissionRationale(Activity activity, string permission) =>
+			Host.Denied.Contains(permission) && !Host.Granted.Contains(permission);
 	}
 }
 

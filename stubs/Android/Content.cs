@@ -39,7 +39,20 @@ namespace Android.Content
 
 		public void UnregisterReceiver(BroadcastReceiver receiver) => Host.Receivers.RemoveAll(r => r.Receiver == receiver);
 
-		public virtual void StartActivity(Intent intent) => Host.Show("opens: " + intent);
+		/// <summary>Shows what opens; an intent for a type that no app of the phone views finds no activity.</summary>
+		public virtual void StartActivity(Intent intent)
+		{
+			if (intent.Type != null && !Array.Exists(Host.Viewers, intent.Type.StartsWith))
+				throw new ActivityNotFoundException("No Activity found to handle " + intent);
+			Host.Show("opens: " + intent);
+		}
+	}
+
+	public class ActivityNotFoundException : Exception
+	{
+		public ActivityNotFoundException(string message) : base(message)
+		{
+		}
 	}
 
 	public abstract class BroadcastReceiver : Java.Lang.Object

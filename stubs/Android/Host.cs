@@ -16,6 +16,12 @@ namespace StandIn
 
 		public static readonly HashSet<string> Granted = new HashSet<string>();
 
+		/// <summary>The permissions that the user denied in the dialog.</summary>
+		public static readonly HashSet<string> Denied = new HashSet<string>();
+
+		/// <summary>The types that the phone's apps can view.</summary>
+		public static readonly string[] Viewers = { "application/pdf", "image/", "text/" };
+
 		public static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter)> Receivers = new List<(BroadcastReceiver, IntentFilter)>();
 
 		/// <summary>The permission dialog on screen: the activity that asked, what and its request code.</summary>

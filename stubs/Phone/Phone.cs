@@ -97,8 +97,7 @@ namespace StandIn
 					{
 						Host.PermissionDialog = null;
 						var permissions = dialog.Value.Permissions;
-						if (words[0] == "allow")
-							Host.Granted.UnionWith(permissions);
+						(words[0] == "allow" ? Host.Granted : Host.Denied).UnionWith(permissions);
 						var results = permissions.Select(p => words[0] == "allow" ? Permission.Granted : Permission.Denied).ToArray();
 						dialog.Value.Activity.OnRequestPermissionsResult(dialog.Value.RequestCode, permissions, results);
 					}

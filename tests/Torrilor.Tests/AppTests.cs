@@ -114,7 +114,7 @@ namespace Torrilor.Tests
 			Assert.Contains("[Vaccinationer]", screen);
 
 			Assert.Contains("web: https://e-services.healthportal.example/mvk/login/login.xhtml", phone.Run("tap Mina ärenden"));
-			phone.Run("back");
+			Assert.StartsWith("== Favoriter ==", phone.Run("back"));
 			SessionSingleton.Instance.LoggedIn = true;
 			phone.Run("tap Favoriter");
 			Assert.Contains("web: https://arende.1177.se/mina", phone.Run("tap Mina ärenden"));

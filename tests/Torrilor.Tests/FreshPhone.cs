@@ -44,6 +44,7 @@ namespace Torrilor.Tests
 			Host.RunQueue();
 			Host.Log.Clear();
 			Host.Granted.Clear();
+			Host.Denied.Clear();
 			Host.Receivers.Clear();
 			Host.PermissionDialog = null;
 			Host.WaitingForResult = null;

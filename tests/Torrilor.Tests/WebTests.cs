@@ -97,6 +97,7 @@ namespace Torrilor.Tests
 			var screen = phone.Run("link https://www.example.com/annat");
 			Assert.Contains("web: https://www.1177.se/astma |", screen);
 			Assert.Contains("opens: https://www.example.com/annat", screen);
+			Assert.Contains("opens: https://www.ej1177.se/sida", phone.Run("link https://www.ej1177.se/sida"));
 			Assert.Contains("opens: https://www.1177.se/broschyr.pdf", phone.Run("link https://www.1177.se/broschyr.pdf"));
 		}
 
@@ -124,6 +125,12 @@ namespace Torrilor.Tests
 
 			Assert.Contains("permission dialog: ACCESS_FINE_LOCATION, ACCESS_COARSE_LOCATION", phone.Run("locate"));
 			Assert.Contains("page gets location for https://www.halsoportal.example: allowed", phone.Run("allow"));
+
+			phone = FreshPhone.Start();
+			phone.Run("tap Besök halsoportal.example");
+			phone.Run("locate");
+			phone.Run("deny");
+			Assert.Contains("page gets location for https://www.halsoportal.example: denied", phone.Run("locate"));
 		}
 
 		[Fact]
@@ -148,12 +155,16 @@ namespace Torrilor.Tests
 			File.WriteAllText(file, "gammal");
 
 			phone.Run("download " + CaseFile + ";attachment; filename=\"..\";application/pdf");
+			phone.Run("download " + CaseFile + ";attachment;application/pdf");
 			var screen = phone.Run("download " + CaseFile + ";attachment; filename=\"remiss.pdf\";application/pdf");
 
 			Assert.Single(Host.Log, e => e.StartsWith("download "));
 			Assert.Contains("download 1: " + CaseFile + " to " + file + " (application/pdf), headers: cookie: SESSION=s3cr3t", screen);
 			Assert.Equal(0, new FileInfo(file).Length);
 			Assert.Contains("opens: android.intent.action.VIEW content://torrilor.droid.provider/Android/data/torrilor.droid/files/Download/remiss.pdf (application/pdf)", screen);
+
+			phone.Run("download " + CaseFile + ";attachment; filename=\"svar.okand\";application/x-okand");
+			Assert.Empty(Host.Receivers);
 		}
 
 		[Fact]

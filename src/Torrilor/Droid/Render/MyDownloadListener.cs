@@ -36,8 +36,8 @@ namespace Torrilor.Droid.Render
 				return;
             }
 
-			string[] string1 = contentDisposition.Split(@"filename=", StringSplitOptions.None);
-			string filename = Path.GetFileName(string1[1].Replace(@"filename=", "").Replace("\"", "").Trim());
+			string[] string1 = (contentDisposition ?? "").Split(@"filename=", StringSplitOptions.None);
+			string filename = string1.Length < 2 ? "" : Path.GetFileName(string1[1].Split(';')[0].Replace(@"filename=", "").Replace("\"", "").Trim());
 
 			string downloadDir = Path.GetFullPath(context.GetExternalFilesDir(Android.OS.Environment.DirectoryDownloads).AbsolutePath);
 			string FilePath = Path.GetFullPath(Path.Combine(downloadDir, filename));
@@ -65,7 +65,16 @@ namespace Torrilor.Droid.Render
 			var currentDownloadId = downloadManager.Enqueue(request);
 
 			var downloadReceiver = new DownloadCompleteReceiver(currentDownloadId, (sender, args) => {
-				OpenFileFromStorage(context, file, mimetype);
+				try
+				{
+					// A failed download also completes, and leaves no file.
+					if (file.Exists())
+						OpenFileFromStorage(context, file, mimetype);
+				}
+				catch (ActivityNotFoundException)
+				{
+					// No app views this type: the file stays in Downloads.
+				}
 
 				var receiver = sender as DownloadCompleteReceiver;
 				if (receiver is not null)

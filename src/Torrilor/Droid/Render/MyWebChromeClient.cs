@@ -90,6 +90,11 @@ namespace Torrilor.Droid.Render
 
 					ActivityCompat.RequestPermissions(MainActivity.Instance, permissionsNeeded, (int)RequestCode.Location);
 				}
+				else
+				{
+					// The user has denied it before and the app shows no explanation: the page is told no.
+					callback.Invoke(origin, false, false);
+				}
 
 			}
 			else

@@ -60,7 +60,7 @@ namespace Torrilor.Droid.Render
         {
             var host = uri.Host;
 
-            if (UrlConfiguration.approvedDomains.Any(s => host.Contains(s)))
+            if (UrlConfiguration.approvedDomains.Any(s => host == s || host.EndsWith("." + s)))
             {
                 if (uri.OriginalString.ToLower().EndsWith(".pdf"))
                 {
