@@ -35,10 +35,10 @@ namespace Torrilor
                 return paragraph;
             }
 
-            DorbeNia CreateHeading(string text, string description)
+            AcLabel CreateHeading(string text, string description)
             {
-                var heading = new DorbeNia { Text = text };
-                heading.SetValue(DorbeNia.ContentDescriptionProperty, description);
+                var heading = new AcLabel { Text = text };
+                heading.SetValue(AcLabel.ContentDescriptionProperty, description);
                 heading.SetDynamicResource(VisualElement.StyleProperty, "AboutLabel");
                 heading.FontAttributes = FontAttributes.Bold;
                 heading.Margin = new Thickness(0, 15, 0, 0);
@@ -87,24 +87,24 @@ namespace Torrilor
 
             var stackLayout = new StackLayout();
 
-            var head = new DorbeNia { Text = "Välkommen till\n1177 Vårdguiden" };
-            head.SetValue(DorbeNia.ContentDescriptionProperty, "Välkommen till\n1177 Vårdguiden, Rubrik.");
+            var head = new AcLabel { Text = "Välkommen till\n1177 Vårdguiden" };
+            head.SetValue(AcLabel.ContentDescriptionProperty, "Välkommen till\n1177 Vårdguiden, Rubrik.");
             head.FontSize = 30;
             head.FontAttributes = FontAttributes.Bold;
             head.SetDynamicResource(Label.TextColorProperty, "TextColor");
             stackLayout.Children.Add(head);
 
-            stackLayout.Children.Add(CreateAboutLabel<DorbeNia>("I 1177 Vårdguidens app får du tillgång till 1177.se, 1177 Vårdguidens e-tjänster och 1177 Vårdguiden på telefon. Här kan du få information, inspiration, e-tjänster och sjukvårdsrådgivning."));
+            stackLayout.Children.Add(CreateAboutLabel<AcLabel>("I 1177 Vårdguidens app får du tillgång till 1177.se, 1177 Vårdguidens e-tjänster och 1177 Vårdguiden på telefon. Här kan du få information, inspiration, e-tjänster och sjukvårdsrådgivning."));
 
             stackLayout.Children.Add(CreateHeading("Vad kan du göra i appen?", "Vad kan du göra i appen? Rubrik"));
 
             stackLayout.Children.Add(CreateParagraph("Tjänster du kan använda utan att logga in med BankID eller Freja eID Plus:"));
 
-            stackLayout.Children.Add(CreateBulletRow(CreateAboutLabel<DorbeNia>("1177.se där du kan läsa om sjukdomar, behandlingar, regler och rättigheter och hitta kontaktuppgifter till vårdmottagningar.")));
-            stackLayout.Children.Add(CreateBulletRow(CreateAboutLabel<DorbeNia>("Ring 1177 för att få sjukvårdsrådgivning, öppet dygnet runt. Om du är i utlandet ringer du")));
+            stackLayout.Children.Add(CreateBulletRow(CreateAboutLabel<AcLabel>("1177.se där du kan läsa om sjukdomar, behandlingar, regler och rättigheter och hitta kontaktuppgifter till vårdmottagningar.")));
+            stackLayout.Children.Add(CreateBulletRow(CreateAboutLabel<AcLabel>("Ring 1177 för att få sjukvårdsrådgivning, öppet dygnet runt. Om du är i utlandet ringer du")));
 
             var phoneGrid = CreateTwoColumnGrid();
-            var phoneLabel = CreateAboutLabel<DorbeNia>("+46 771-11 77 00");
+            var phoneLabel = CreateAboutLabel<AcLabel>("+46 771-11 77 00");
             phoneLabel.SetDynamicResource(Label.TextColorProperty, "EditTextColor");
             Grid.SetColumn(phoneLabel, 1);
             phoneGrid.Children.Add(phoneLabel);

@@ -40,15 +40,15 @@ namespace Torrilor.Tests
 		}
 
 		[Fact]
-		public void DorbeNiaFallsBackToTextThenFormattedText()
+		public void AcLabelFallsBackToTextThenFormattedText()
 		{
 			var phone = FreshPhone.Start();
 			var formatted = new FormattedString();
 			formatted.Spans.Add(new Span { Text = "Ring 1177" });
 
-			Assert.Equal("Läs mer", Render(new DorbeNiaRenderer(phone.Activity), new DorbeNia { ContentDescription = "", Text = "Läs mer" }).ContentDescription);
-			Assert.Equal("Ring elvasjuttiosju", Render(new DorbeNiaRenderer(phone.Activity), new DorbeNia { FormattedText = formatted }).ContentDescription);
-			Assert.Equal("", Render(new DorbeNiaRenderer(phone.Activity), new DorbeNia()).ContentDescription);
+			Assert.Equal("Läs mer", Render(new AcLabelRenderer(phone.Activity), new AcLabel { ContentDescription = "", Text = "Läs mer" }).ContentDescription);
+			Assert.Equal("Ring elvasjuttiosju", Render(new AcLabelRenderer(phone.Activity), new AcLabel { FormattedText = formatted }).ContentDescription);
+			Assert.Equal("", Render(new AcLabelRenderer(phone.Activity), new AcLabel()).ContentDescription);
 		}
 
 		[Fact]
@@ -56,8 +56,8 @@ namespace Torrilor.Tests
 		{
 			var phone = FreshPhone.Start();
 
-			var fixedText = Render(new DorbeNiaRenderer(phone.Activity), new DorbeNia { Text = "A", FontSize = 14, FixedFontSize = true });
-			var scaledText = Render(new DorbeNiaRenderer(phone.Activity), new DorbeNia { Text = "A", FontSize = 14 });
+			var fixedText = Render(new AcLabelRenderer(phone.Activity), new AcLabel { Text = "A", FontSize = 14, FixedFontSize = true });
+			var scaledText = Render(new AcLabelRenderer(phone.Activity), new AcLabel { Text = "A", FontSize = 14 });
 
 			Assert.Equal((ComplexUnitType.Dip, 14f), (fixedText.TextSizeUnit, fixedText.TextSize));
 			Assert.Equal(ComplexUnitType.Sp, scaledText.TextSizeUnit);

@@ -6,15 +6,15 @@ using BraroVel;
 using BraroVel.Droid;
 using Android.Util;
 
-[assembly: ExportRenderer(typeof(DorbeNia), typeof(DorbeNiaRenderer))]
+[assembly: ExportRenderer(typeof(AcLabel), typeof(AcLabelRenderer))]
 namespace BraroVel.Droid
 {
 	/// <summary>
-	/// Renderer for DorbeNia with accessibility and fixed font size support on Android
+	/// Renderer for AcLabel with accessibility and fixed font size support on Android
 	/// </summary>
-	public class DorbeNiaRenderer : LabelRenderer
+	public class AcLabelRenderer : LabelRenderer
 	{
-		public DorbeNiaRenderer(Context c) : base(c)
+		public AcLabelRenderer(Context c) : base(c)
 		{
 		}
 
@@ -26,7 +26,7 @@ namespace BraroVel.Droid
 			{
 				// Fallback order: ContentDescription, then Text, then FormattedText; an empty
 				// string also falls through.
-				string content = ((DorbeNia)Element).ContentDescription;
+				string content = ((AcLabel)Element).ContentDescription;
 
 				if (String.IsNullOrEmpty(content))
 				{
@@ -47,7 +47,7 @@ namespace BraroVel.Droid
 
 				Control.ContentDescription = content;
 
-				if (((DorbeNia)Element).FixedFontSize)
+				if (((AcLabel)Element).FixedFontSize)
 				{
 					// Dip units ignore the system font scale, so a FontSize of 14 stays 14 dip
 					// even with larger accessibility text.

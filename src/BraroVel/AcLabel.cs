@@ -2,9 +2,9 @@ using Xamarin.Forms;
 
 namespace BraroVel
 {
-	public class DorbeNia : Label
+	public class AcLabel : Label
 	{
-		public DorbeNia() : base()
+		public AcLabel() : base()
 		{
 		}
 
@@ -12,7 +12,7 @@ namespace BraroVel
 		/// Defaults to null; the Android renderer then falls back to the label's text.
 		/// </summary>
 		public static readonly BindableProperty ContentDescriptionProperty =
-			BindableProperty.Create(nameof(ContentDescription), typeof(string), typeof(DorbeNia));
+			BindableProperty.Create(nameof(ContentDescription), typeof(string), typeof(AcLabel));
 
 		public string ContentDescription
 		{
@@ -24,7 +24,7 @@ namespace BraroVel
 		/// Defaults to false, so text size is fixed only when a page opts in.
 		/// </summary>
 		public static readonly BindableProperty FixedFontSizeProperty =
-			BindableProperty.Create(nameof(FixedFontSize), typeof(bool), typeof(DorbeNia), false);
+			BindableProperty.Create(nameof(FixedFontSize), typeof(bool), typeof(AcLabel), false);
 
 		public bool FixedFontSize
 		{
