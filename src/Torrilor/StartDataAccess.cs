@@ -37,9 +37,9 @@ namespace Torrilor
 		/// Split by position in SortOrder: the first two rows, the next three, then the rest from
 		/// the sixth on.
 		/// </summary>
-		public TableQuery<Start> StartsPart1 => Starts.Take(2);
-		public TableQuery<Start> StartsPart2 => Starts.Skip(2).Take(3);
-        public TableQuery<Start> StartsPart9 => Starts.Skip(5);
+		public TableQuery<Start> TopStarts => Starts.Take(2);
+		public TableQuery<Start> ServiceStarts => Starts.Skip(2).Take(3);
+        public TableQuery<Start> BottomBarStarts => Starts.Skip(5);
 
         public void Update(Start start)
 		{
