@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using BraroVel;
+using Torrilor.Customization;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -82,7 +83,7 @@ namespace Torrilor
             // later navigation clears it through _IsLoggedIn_GotoFinalDestination.
             if (currentUrl.Contains("funktionstjanster.se/samlv2/idp/unsolresp"))
             {
-                if (_RedirectUrl.Contains("https://journalen.1177.se") || _RedirectUrl.Contains("https://lakemedelskollen.ehalsomyndigheten.se/lmkoll-web/saml.sso/login/eid?target=/lmkoll-web/secured/my-prescriptions.xhtml&&facilityName=L%C3%A4kemedelstj%C3%A4nster"))
+                if (_RedirectUrl.Contains(UrlConfiguration.JOURNALEN_URL) || _RedirectUrl.Contains(UrlConfiguration.RECEPT_URL))
                 {
                     loadingPage.IsEnabled = true;
                     loadingPage.IsVisible = true;
@@ -120,7 +121,7 @@ namespace Torrilor
             {
                 // Logout checks run before the logged-in checks, so a URL matching both is treated
                 // as a logout.
-                if (currentUrl.Contains(".se/mvk/login/logout") || currentUrl.Contains("/logout.xhtml") || currentUrl.Contains("/loggedout.html") || currentUrl.Contains("mg-local.idp.funktionstjanster.se/samlv2/idp/sloresp") || currentUrl.Contains("mg-local.idp.funktionstjanster.se/samlv2/idp/sloreq") || currentUrl.Contains("sso.test.exorlive.com/auth/Signout") || currentUrl.Contains("sso.exorlive.com/auth/Signout"))
+                if (currentUrl.Contains(".se/mvk/login/logout") || currentUrl.Contains("/logout.xhtml") || currentUrl.Contains("/loggedout.html") || currentUrl.Contains("mg-local.idp.funktionstjanster.se/samlv2/idp/sloresp") || currentUrl.Contains("mg-local.idp.funktionstjanster.se/samlv2/idp/sloreq") || currentUrl.Contains(UrlConfiguration.TRANINGSPROGRAM_TEST_LOGOUT) || currentUrl.Contains(UrlConfiguration.TRANINGSPROGRAM_LOGOUT))
                 {
                     SessionSingleton.Instance.Logout();
                     AppNavigation.GoToStart(this.Navigation);
@@ -177,7 +178,7 @@ namespace Torrilor
         private void RemoveHeaderAndFooter(string currentUrl)
         {
             //remove header and footer if is exorlive page
-            if (currentUrl.Contains("exorlive.com"))
+            if (currentUrl.Contains(UrlConfiguration.MINA_TRANINGSPROGRAM_DOMAIN))
             {
                 this.bottomView.IsEnabled = false;
                 this.bottomView.IsVisible = false;

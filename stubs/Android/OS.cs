@@ -35,6 +35,7 @@ namespace Android.OS
 
 	public enum BuildVersionCodes
 	{
+		Lollipop = 21,
 		M = 23,
 		R = 30
 	}

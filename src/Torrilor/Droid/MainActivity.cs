@@ -67,12 +67,12 @@ namespace Torrilor.Droid
             }
         }
 
-        // Request code 1 carries the web view's location request; the answer is sent to the stored
+        // RequestCode.Location carries the web view's location request; the answer is sent to the stored
         // origin, and the callback is cleared whether or not one was waiting.
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults)
         {
             Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
-            if (requestCode == 1)
+            if (requestCode == (int)RequestCode.Location)
             {
                 if (GeolocationCallback != null)
                 {

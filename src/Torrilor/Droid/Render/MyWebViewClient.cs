@@ -47,7 +47,7 @@ namespace Torrilor.Droid.Render
         {
             var uri = new Uri(request.Url.ToString());
 
-            if (uri.ToString().Contains("sso.exorlive.com/auth/Signout") || uri.ToString().Contains("sso.test.exorlive.com/auth/Signout"))
+            if (uri.ToString().Contains(UrlConfiguration.TRANINGSPROGRAM_LOGOUT) || uri.ToString().Contains(UrlConfiguration.TRANINGSPROGRAM_TEST_LOGOUT))
             {
                 Torrilor.SessionSingleton.Instance.Logout();
                 Torrilor.AppNavigation.GoToStart(Xamarin.Forms.Application.Current.MainPage.Navigation);

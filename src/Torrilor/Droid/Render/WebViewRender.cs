@@ -52,7 +52,7 @@ namespace Torrilor.Droid.Render
 
             Control.Settings.MinimumFontSize = 0;
 
-            if ((int) Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 Control.Settings.UseWideViewPort = true;
 
             
