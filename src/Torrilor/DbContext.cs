@@ -36,17 +36,17 @@ namespace Torrilor
 						// Run the migration
 						Database.BeginTransaction();
 
-						var first = false;
+						var checkPassed = false;
 						// Each migration is a semicolon-separated script; blank fragments are
 						// skipped.
 						var rows = migration.Value.Split(';');
-						foreach (var row1 in rows)
+						foreach (var rawRow in rows)
 						{
-							var row = row1.Trim('\r', '\n');
+							var row = rawRow.Trim('\r', '\n');
 							if (string.IsNullOrWhiteSpace(row))
 								continue;
 
-							if (first)
+							if (checkPassed)
 							{
 								Database.Execute(row);
 							}
@@ -56,7 +56,7 @@ namespace Torrilor
 								if (Database.ExecuteScalar<int>(row) == 0)
 									break;
 
-								first = true;
+								checkPassed = true;
 							}
 						}
 

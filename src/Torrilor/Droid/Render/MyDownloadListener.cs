@@ -36,8 +36,8 @@ namespace Torrilor.Droid.Render
 				return;
             }
 
-			string[] string1 = (contentDisposition ?? "").Split(@"filename=", StringSplitOptions.None);
-			string filename = string1.Length < 2 ? "" : Path.GetFileName(string1[1].Split(';')[0].Replace(@"filename=", "").Replace("\"", "").Trim());
+			string[] dispositionParts = (contentDisposition ?? "").Split(@"filename=", StringSplitOptions.None);
+			string filename = dispositionParts.Length < 2 ? "" : Path.GetFileName(dispositionParts[1].Split(';')[0].Replace(@"filename=", "").Replace("\"", "").Trim());
 
 			string downloadDir = Path.GetFullPath(context.GetExternalFilesDir(Android.OS.Environment.DirectoryDownloads).AbsolutePath);
 			string FilePath = Path.GetFullPath(Path.Combine(downloadDir, filename));
