@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Torrilor.Tests
 {
-	/// <summary>Job 18: favourites kept across starts in SQLite, and the earlier version's table moved.</summary>
+	/// <summary>Favourites kept across starts in SQLite, and the earlier version's table moved.</summary>
 	public class FavoritesStoreTests
 	{
 		static string[] Titles() => FavoriteDataAccess.Get().Favorites.ToList().Select(f => f.Title).ToArray();

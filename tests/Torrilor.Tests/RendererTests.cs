@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Torrilor.Tests
 {
-	/// <summary>Job 16: what the accessible controls' renderers give a screen reader, and fixed text sizes.</summary>
+	/// <summary>What the accessible controls' renderers give a screen reader, and fixed text sizes.</summary>
 	public class RendererTests
 	{
 		static TextView Render(IVisualElementRenderer renderer, VisualElement element)
